@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class WallHandler : MonoBehaviour
+{
+    public int index;
+    private float offset = 20f;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (SingletonMono<GameManager>.Instance.player)
+        {
+            if (transform.position.z + offset < SingletonMono<GameManager>.Instance.player.transform.position.z)
+            {
+                DisablObj();
+            }
+        }
+    }
+
+    void DisablObj()
+    {
+		SingletonMono<GameManager>.Instance.queueWall.Enqueue(this.gameObject);
+		gameObject.SetActive(false);
+	}
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class BoxHandler : MonoBehaviour
+{
+    public int value;
+    public int index;
+    private float offset = 20f;
+
+    void OnEnable()
+    {
+        value = UnityEngine.Random.Range(1, 5);
+        ShowValue();
+    }
+
+    void Update()
+    {
+        if (SingletonMono<GameManager>.Instance.player)
+        {
+            if (transform.position.z + offset < SingletonMono<GameManager>.Instance.player.transform.position.z)
+            {
+                DisablObj();
+            }
+        }
+    }
+
+    public void SubHealth()
+    {
+        value--;
+        ShowValue();
+        if (value <= 0)
+        {
+            DisablObj();
+        }
+    }
+
+    void ShowValue()
+    {
+        transform.GetChild(0).GetComponent<TextMesh>().text = value.ToString();
+        transform.GetChild(1).GetComponent<TextMesh>().text = value.ToString();
+    }
+
+    void DisablObj()
+    {
+        SingletonMono<GameManager>.Instance.queueBox.Enqueue(gameObject);
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,12 @@
+public static class Constance
+{
+    public static bool isReplay, isKeeped;
+    private static bool isBannerRequested;
+
+    public static void RequestBanner()
+    {
+        if (isBannerRequested) return;
+        isBannerRequested = true;
+        SingletonMono<GoogleMobileAdsDemoScript>.Instance.RequestBanner();
+    }
+}

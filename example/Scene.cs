@@ -19,7 +19,7 @@ public static class Scene
     {
         if (!buttons.TryGetValue(name, out var button) || !button.gameObject.activeInHierarchy) return false;
         button.onClick.Invoke();
-        Run(1);
+        Run(2);
         return true;
     }
 

@@ -97,7 +97,7 @@ public class LeaderBoardHandler : MonoBehaviour, App42CallBack
         var userID = PlayerPrefs.GetString(USERID);
         if (userID.Length > 3)
         {
-            if (score > double.Parse(PlayerPrefs.GetString("TOTALSCORE") != string.Empty ? PlayerPrefs.GetString("TOTALSCORE") : "0"))
+            if (score > double.Parse(PlayerPrefs.GetString(SCORE) != string.Empty ? PlayerPrefs.GetString(SCORE) : "0"))
             {
                 PlayerPrefs.SetString(SCORE, score.ToString());
                 dataType = ResponseDataType.Update;

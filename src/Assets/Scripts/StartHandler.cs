@@ -44,7 +44,7 @@ public class StartHandler : MonoBehaviour
 
     void MoveObj()
     {
-        if(index < lstButton.Count-1)
+        if(index < lstButton.Count)
         {
             iTween.MoveTo(lstButton[index].gameObject, iTween.Hash("x", 0, "islocal", true, "time", 0.5f, "onComplete", "CompleteMove", "oncompletetarget", this.gameObject, "easetype", iTween.EaseType.easeInOutBack));
             index++; 

@@ -37,7 +37,7 @@ static void Show()
                 + $" x={o.position.x:0.0} z={o.position.z:0.0}");
         Console.WriteLine("Ahead: " + string.Join(", ", ahead));
     }
-    Console.WriteLine("Sound: " + SingletonMono<SoundManager>.Instance.GetComponent<AudioSource>().lastPlayed?.name);
+    Console.WriteLine("Camera: " + Camera.main.name + ", sound: " + SingletonMono<SoundManager>.Instance.GetComponent<AudioSource>().lastPlayed?.name);
 }
 
 // A panel and what shows in it: texts as name=text, buttons in brackets, positions when moved.

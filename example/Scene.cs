@@ -41,6 +41,7 @@ public static class Scene
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent);
+        go.transform.localPosition = Vector3.zero;
         go.SetActive(active);
         return go;
     }

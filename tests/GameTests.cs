@@ -154,6 +154,8 @@ public class GameTests
         Die();
         Assert.True(Shows(Manager.startObj));
         Assert.False(Shows(Manager.keepObj));
+        Scene.Run(60);
+        Assert.All(Start.lstButton, button => Assert.Equal(0, button.localPosition.x));
     }
 
     [Fact]
@@ -214,6 +216,7 @@ public class GameTests
     [Fact]
     public void VideoOnTheStartScreenAddsTheReward()
     {
+        Load();
         Click("Video");
         Click("Video");
         Assert.Equal((2 * Reward).ToString(), Start.txtCoin.text);
@@ -245,9 +248,8 @@ public class GameTests
         Load();
         Board.inpName.text = "bob";
         Click("Save");
-        Scene.Run(3);
-        Assert.Equal("2", Board.txtMyRank.text);
         Load();
+        Assert.Equal("2", Board.txtMyRank.text);
         Assert.Equal("ann", Board.contain.GetChild(0).GetComponent<ItemRankingHandler>().txtName.text);
         Assert.Equal("bob", Board.contain.GetChild(1).GetComponent<ItemRankingHandler>().txtName.text);
     }
@@ -300,14 +302,20 @@ public class GameTests
     }
 
     [Fact]
-    public void BestScoreThatIsNotBeatenStays()
+    public void ScoresThatAreNotBeatenStay()
     {
-        PlayerPrefs.SetInt("BEST", 1000);
-        Load();
+        Click("Play");
+        Eat();
+        Eat();
+        Die();
+        Board.inpName.text = "ann";
+        Click("Save");
+        Click("Continue");
         Click("Play");
         Eat();
         Die();
-        Assert.Equal(1000, PlayerPrefs.GetInt("BEST"));
-        Assert.Equal("1000", Start.txtBest.text);
+        Scene.Run(3);
+        Assert.Equal("8", Start.txtBest.text);
+        Assert.Equal("8", Board.txtMyScore.text);
     }
 }

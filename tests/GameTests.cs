@@ -7,17 +7,20 @@ using Xunit;
 
 // The game's jobs through the start program's scene, its buttons and frames; saved settings and the score
 // board in a temporary folder.
-public class GameTests
+public class GameTests : IDisposable
 {
+    readonly string folder = Directory.CreateTempSubdirectory().FullName;
+
     public GameTests()
     {
-        var folder = Directory.CreateTempSubdirectory().FullName;
         PlayerPrefs.path = Path.Combine(folder, "prefs");
         ScoreBoardService.path = Path.Combine(folder, "board");
         Constance.isReplay = Constance.isKeeped = false;
         Engine.scenes["Main"] = Scene.Build;
         Load();
     }
+
+    public void Dispose() { Directory.Delete(folder, true); }
 
     static GameManager Manager { get { return SingletonMono<GameManager>.Instance; } }
     static LeaderBoardHandler Board { get { return Manager.leaderboard; } }

@@ -80,8 +80,12 @@ public static class Scene
         go.transform.localScale = new Vector3(20, 20, 20);
         Make("Ball", go.transform);
         Collide<SphereCollider>(go, !head).radius = 0.01f;
-        if (head) go.AddComponent<Rigidbody>().useGravity = false;
-        if (head) go.AddComponent<PlayerHandler>(); else go.AddComponent<SnackBody>();
+        if (head)
+        {
+            go.AddComponent<Rigidbody>().useGravity = false;
+            go.AddComponent<PlayerHandler>();
+        }
+        else go.AddComponent<SnackBody>();
         return go;
     }
 

@@ -59,8 +59,8 @@ namespace com.shephertz.app42.paas.sdk.csharp.game
         // Answers, on the next frame, the game's scores that pass the filter, best first with their ranks.
         static void Answer(string gameName, List<string[]> rows, Func<string[], bool> filter, int max, App42CallBack callBack)
         {
-            var scores = rows.Where(r => r[1] == gameName).OrderByDescending(r => double.Parse(r[3], CultureInfo.InvariantCulture))
-                .Select((r, i) => new { r, score = new Game.Score(r[0], r[2], double.Parse(r[3], CultureInfo.InvariantCulture), i + 1) })
+            var scores = rows.Where(r => r[1] == gameName).Select(r => new { r, value = double.Parse(r[3], CultureInfo.InvariantCulture) })
+                .OrderByDescending(s => s.value).Select((s, i) => new { s.r, score = new Game.Score(s.r[0], s.r[2], s.value, i + 1) })
                 .Where(s => filter(s.r)).Take(max).Select(s => s.score).ToList();
             UnityEngine.Engine.nextFrame.Add(() =>
             {

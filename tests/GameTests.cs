@@ -253,8 +253,8 @@ public class GameTests : IDisposable
         Click("Save");
         Load();
         Assert.Equal("2", Board.txtMyRank.text);
-        Assert.Equal("ann", Board.contain.GetChild(0).GetComponent<ItemRankingHandler>().txtName.text);
-        Assert.Equal("bob", Board.contain.GetChild(1).GetComponent<ItemRankingHandler>().txtName.text);
+        Assert.Equal("ann", Board.contain.GetChild(0).GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("bob", Board.contain.GetChild(1).GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
     }
 
     [Fact]

@@ -111,6 +111,7 @@ public class GameTests : IDisposable
         var ball = Ahead<ItemHandler>(Manager.itemContain, 3);
         int value = ball.value, coin = Manager.coin;
         RunUntil(() => !Shows(ball));
+        Assert.Equal(new[] { ball.gameObject }, Manager.queueItem);
         Assert.Equal(5 + value, Manager.bodyContain.childCount);
         Assert.Equal(4, Manager.score);
         Assert.Equal(coin + 4 + value, Manager.coin);
@@ -241,6 +242,14 @@ public class GameTests : IDisposable
         Click("LeaderboardClose");
         Scene.Run(30);
         Assert.Equal(5000, Board.transform.localPosition.y);
+        var board = File.ReadAllText(ScoreBoardService.path);
+        File.Delete(ScoreBoardService.path);
+        Click("Play");
+        Eat();
+        Die();
+        Scene.Run(3);
+        File.WriteAllText(ScoreBoardService.path, board);
+        Click("Continue");
         Click("Play");
         Eat();
         Die();
@@ -284,6 +293,7 @@ public class GameTests : IDisposable
         Board.inpName.text = "ann";
         Click("Save");
         Scene.Run(3);
+        Assert.False(Board.txtFail.activeSelf);
         PlayerPrefs.path += "2";
         Load();
         Board.inpName.text = "ann";

@@ -99,7 +99,6 @@ public class LeaderBoardHandler : MonoBehaviour, App42CallBack
         {
             if (score > double.Parse(PlayerPrefs.GetString(SCORE) != string.Empty ? PlayerPrefs.GetString(SCORE) : "0"))
             {
-                PlayerPrefs.SetString(SCORE, score.ToString());
                 dataType = ResponseDataType.Update;
 
                 if (sp == null)
@@ -177,13 +176,14 @@ public class LeaderBoardHandler : MonoBehaviour, App42CallBack
                 }
                 else if (dataType == ResponseDataType.GetAUser)
                 {
-                    txtFail.gameObject.SetActive(true);
+                    txtFail.gameObject.SetActive(false);
                     txtMyRank.text = lst[0].GetRank().ToString();
                     txtMyScore.text = lst[0].GetValue().ToString();
                     txtmyName.text = lst[0].GetUserName();
                 }
                 else if (dataType == ResponseDataType.Update)
                 {
+                    PlayerPrefs.SetString(SCORE, lst[0].GetValue().ToString());
                     dataType = ResponseDataType.GetAUser;
                     GetAUser(PlayerPrefs.GetString(USERNAME));
                 }

@@ -93,8 +93,6 @@ public class PlayerHandler : MonoBehaviour
 			SingletonMono<GameManager>.Instance.queueItem.Enqueue(other.gameObject);
 			other.gameObject.SetActive(false);
 
-			SingletonMono<GameManager>.Instance.queueItem.Enqueue(other.gameObject);
-
 			SingletonMono<GameManager>.Instance.CreateBody(other.gameObject.GetComponent<ItemHandler>().value);
 			SingletonMono<GameManager>.Instance.countBody += other.gameObject.GetComponent<ItemHandler>().value;
 

@@ -17,14 +17,14 @@ for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";)
     var arg = words.Length > 1 ? words[1] : "";
     if (words[0] == "wait") Scene.Run(int.Parse(arg));
     else if (words[0] == "drag") Scene.Drag(float.Parse(arg));
-    else if (words[0] == "name") SingletonMono<GameManager>.Instance.leaderboard.inpName.text = arg;
+    else if (words[0] == "name") GameManager.Instance.leaderboard.inpName.text = arg;
     else if (!Scene.Click(words[0])) Console.WriteLine("No button " + words[0] + " on show");
     Show();
 }
 
 static void Show()
 {
-    var manager = SingletonMono<GameManager>.Instance;
+    var manager = GameManager.Instance;
     foreach (Transform panel in Scene.canvas)
         if (panel.gameObject.activeSelf) Console.WriteLine(string.Join(" ", Describe(panel)));
     if (manager.IsStart && manager.player)
@@ -37,7 +37,7 @@ static void Show()
                 + $" x={o.position.x:0.0} z={o.position.z:0.0}");
         Console.WriteLine("Ahead: " + string.Join(", ", ahead));
     }
-    Console.WriteLine("Camera: " + Camera.main.name + ", sound: " + SingletonMono<SoundManager>.Instance.GetComponent<AudioSource>().lastPlayed?.name);
+    Console.WriteLine("Camera: " + Camera.main.name + ", sound: " + SoundManager.Instance.GetComponent<AudioSource>().lastPlayed?.name);
 }
 
 // A panel and what shows in it: texts as name=text, buttons in brackets, positions when moved.

@@ -22,12 +22,12 @@ public class GameTests : IDisposable
 
     public void Dispose() { Directory.Delete(folder, true); }
 
-    static GameManager Manager { get { return SingletonMono<GameManager>.Instance; } }
+    static GameManager Manager { get { return GameManager.Instance; } }
     static LeaderBoardHandler Board { get { return Manager.leaderboard; } }
     static StartHandler Start { get { return Manager.startObj.GetComponent<StartHandler>(); } }
     static float X { get { return Manager.player.transform.position.x; } }
     static float Z { get { return Manager.player.transform.position.z; } }
-    static string Sound { get { return SingletonMono<SoundManager>.Instance.GetComponent<AudioSource>().lastPlayed.name; } }
+    static string Sound { get { return SoundManager.Instance.GetComponent<AudioSource>().lastPlayed.name; } }
     static int Reward { get { return (int)RewardBasedVideoAd.Instance.reward.Amount; } }
     static bool Shows(Component c) { return c.gameObject.activeInHierarchy; }
     static bool Shows(GameObject go) { return go.activeInHierarchy; }

@@ -14,9 +14,9 @@ public class BoxHandler : MonoBehaviour
 
     void Update()
     {
-        if (SingletonMono<GameManager>.Instance.player)
+        if (GameManager.Instance.player)
         {
-            if (transform.position.z + offset < SingletonMono<GameManager>.Instance.player.transform.position.z)
+            if (transform.position.z + offset < GameManager.Instance.player.transform.position.z)
             {
                 DisablObj();
             }
@@ -41,7 +41,7 @@ public class BoxHandler : MonoBehaviour
 
     void DisablObj()
     {
-        SingletonMono<GameManager>.Instance.queueBox.Enqueue(gameObject);
+        GameManager.Instance.queueBox.Enqueue(gameObject);
         gameObject.SetActive(false);
     }
 }

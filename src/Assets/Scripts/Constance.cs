@@ -7,6 +7,6 @@ public static class Constance
     {
         if (isBannerRequested) return;
         isBannerRequested = true;
-        SingletonMono<GoogleMobileAdsDemoScript>.Instance.RequestBanner();
+        GoogleMobileAdsDemoScript.Instance.RequestBanner();
     }
 }

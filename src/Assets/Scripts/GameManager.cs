@@ -61,24 +61,24 @@ public class GameManager : SingletonMono<GameManager> {
         var go = (Instantiate(playerPref.transform, keepPos, Quaternion.identity) as Transform).gameObject; //Instantiate player
         go.name = "Player";
         go.transform.SetParent(bodyContain);
-        SingletonMono<GameManager>.Instance.last = go;
+        GameManager.Instance.last = go;
         player = go;
 
         for (int i = 0; i < 4; i++)
         {
-            newBodyPart = Instantiate(SingletonMono<GameManager>.Instance.bodyPref.transform, SingletonMono<GameManager>.Instance.last.transform.position, Quaternion.identity) as Transform;
+            newBodyPart = Instantiate(GameManager.Instance.bodyPref.transform, GameManager.Instance.last.transform.position, Quaternion.identity) as Transform;
             newBodyPart.transform.SetParent(bodyContain);
-            if (SingletonMono<GameManager>.Instance.last.GetComponent<PlayerHandler>() != null)
+            if (GameManager.Instance.last.GetComponent<PlayerHandler>() != null)
             {
-                SingletonMono<GameManager>.Instance.last.GetComponent<PlayerHandler>().behind = newBodyPart.gameObject;
+                GameManager.Instance.last.GetComponent<PlayerHandler>().behind = newBodyPart.gameObject;
             }
             else
             {
-                SingletonMono<GameManager>.Instance.last.GetComponent<SnackBody>().behind = newBodyPart.gameObject;
+                GameManager.Instance.last.GetComponent<SnackBody>().behind = newBodyPart.gameObject;
             }
-            newBodyPart.GetComponent<SnackBody>().targetObj = SingletonMono<GameManager>.Instance.last;
-            SingletonMono<GameManager>.Instance.last = newBodyPart.gameObject;
-            SingletonMono<GameManager>.Instance.countBody++;
+            newBodyPart.GetComponent<SnackBody>().targetObj = GameManager.Instance.last;
+            GameManager.Instance.last = newBodyPart.gameObject;
+            GameManager.Instance.countBody++;
         }
         foreach (Transform child in itemContain)
         {
@@ -123,7 +123,7 @@ public class GameManager : SingletonMono<GameManager> {
     public void OnKeepClick()
     {
         isKeep = true;
-        SingletonMono<GoogleMobileAdsDemoScript>.Instance.ShowRewardBasedVideo();
+        GoogleMobileAdsDemoScript.Instance.ShowRewardBasedVideo();
     }
 
     public void UpdatePlayerCoin(int _coin)
@@ -168,7 +168,7 @@ public class GameManager : SingletonMono<GameManager> {
         startObj.GetComponent<StartHandler>().txtBest.text = PlayerPrefs.GetInt(BEST).ToString();
         txtCoin.text = coin.ToString();
         Constance.RequestBanner();
-        SingletonMono<GoogleMobileAdsDemoScript>.Instance.RequestRewardBasedVideo();
+        GoogleMobileAdsDemoScript.Instance.RequestRewardBasedVideo();
 
         arrTexture = Resources.LoadAll<Sprite>("Skins");
 
@@ -183,19 +183,19 @@ public class GameManager : SingletonMono<GameManager> {
         RenderSettings.fog = true;
         for (int i = 0; i < 4; i++)
         {
-            newBodyPart = Instantiate(SingletonMono<GameManager>.Instance.bodyPref.transform, SingletonMono<GameManager>.Instance.last.transform.position, Quaternion.identity) as Transform;
+            newBodyPart = Instantiate(GameManager.Instance.bodyPref.transform, GameManager.Instance.last.transform.position, Quaternion.identity) as Transform;
             newBodyPart.transform.SetParent(bodyContain);
-            if (SingletonMono<GameManager>.Instance.last.GetComponent<PlayerHandler>() != null)
+            if (GameManager.Instance.last.GetComponent<PlayerHandler>() != null)
             {
-                SingletonMono<GameManager>.Instance.last.GetComponent<PlayerHandler>().behind = newBodyPart.gameObject;
+                GameManager.Instance.last.GetComponent<PlayerHandler>().behind = newBodyPart.gameObject;
             }
             else
             {
-                SingletonMono<GameManager>.Instance.last.GetComponent<SnackBody>().behind = newBodyPart.gameObject;
+                GameManager.Instance.last.GetComponent<SnackBody>().behind = newBodyPart.gameObject;
             }
-            newBodyPart.GetComponent<SnackBody>().targetObj = SingletonMono<GameManager>.Instance.last;
-            SingletonMono<GameManager>.Instance.last = newBodyPart.gameObject;
-            SingletonMono<GameManager>.Instance.countBody++;
+            newBodyPart.GetComponent<SnackBody>().targetObj = GameManager.Instance.last;
+            GameManager.Instance.last = newBodyPart.gameObject;
+            GameManager.Instance.countBody++;
         }
 
         Init();
@@ -245,31 +245,31 @@ public class GameManager : SingletonMono<GameManager> {
     {
         for (int i = 0; i < count; i++)
         {
-            newBodyPart = Instantiate(SingletonMono<GameManager>.Instance.bodyPref.transform, SingletonMono<GameManager>.Instance.last.transform.position, Quaternion.identity) as Transform;
+            newBodyPart = Instantiate(GameManager.Instance.bodyPref.transform, GameManager.Instance.last.transform.position, Quaternion.identity) as Transform;
             newBodyPart.transform.SetParent(bodyContain);
-            if (SingletonMono<GameManager>.Instance.last.GetComponent<PlayerHandler>() != null)
+            if (GameManager.Instance.last.GetComponent<PlayerHandler>() != null)
             {
-                SingletonMono<GameManager>.Instance.last.GetComponent<PlayerHandler>().behind = newBodyPart.gameObject;
+                GameManager.Instance.last.GetComponent<PlayerHandler>().behind = newBodyPart.gameObject;
             }
             else
             {
-                SingletonMono<GameManager>.Instance.last.GetComponent<SnackBody>().behind = newBodyPart.gameObject;
+                GameManager.Instance.last.GetComponent<SnackBody>().behind = newBodyPart.gameObject;
             }
-            newBodyPart.GetComponent<SnackBody>().targetObj = SingletonMono<GameManager>.Instance.last;
-            SingletonMono<GameManager>.Instance.last = newBodyPart.gameObject;
+            newBodyPart.GetComponent<SnackBody>().targetObj = GameManager.Instance.last;
+            GameManager.Instance.last = newBodyPart.gameObject;
         }
     } 
 
     public void OnPlayClick(GameObject btn)
     {
-        SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click, 1);
+        SoundManager.Instance.PlaySound(SoundType.Click, 1);
         if (IsOver)
         {
             Application.LoadLevel(Application.loadedLevelName);
         }
         else
         {
-            if (!SingletonMono<GameManager>.Instance.IsOver)
+            if (!GameManager.Instance.IsOver)
             {
                 foreach (Transform child in startObj.GetComponent<StartHandler>().lstButton)
                 {
@@ -403,7 +403,7 @@ public class GameManager : SingletonMono<GameManager> {
         set
         {
             isOver = value;
-            SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Over, 1);
+            SoundManager.Instance.PlaySound(SoundType.Over, 1);
             foreach (Transform child in bodyContain)
             {
                 Destroy(child.gameObject);
@@ -412,11 +412,11 @@ public class GameManager : SingletonMono<GameManager> {
             startObj.GetComponent<StartHandler>().txtSCore.text = score.ToString();
             leaderboard.UpdateScore(score);
             PlayerPrefs.SetInt(COIN, coin);
-            SingletonMono<GoogleMobileAdsDemoScript>.Instance.ShowInterstitial();
+            GoogleMobileAdsDemoScript.Instance.ShowInterstitial();
 
             if (UnityEngine.Random.Range(0, 10) > 6)
             {
-                SingletonMono<GoogleMobileAdsDemoScript>.Instance.RequestInterstitial();
+                GoogleMobileAdsDemoScript.Instance.RequestInterstitial();
             }
 
             if(PlayerPrefs.GetInt(BEST) < score)
@@ -487,8 +487,8 @@ public class GameManager : SingletonMono<GameManager> {
         if (player)
         {
             player.transform.rotation = Quaternion.identity;
-            player.transform.GetChild(0).GetComponent<TextMesh>().text = SingletonMono<GameManager>.Instance.countBody.ToString();
-            player.transform.GetChild(1).GetComponent<TextMesh>().text = SingletonMono<GameManager>.Instance.countBody.ToString();
+            player.transform.GetChild(0).GetComponent<TextMesh>().text = GameManager.Instance.countBody.ToString();
+            player.transform.GetChild(1).GetComponent<TextMesh>().text = GameManager.Instance.countBody.ToString();
             MoveFoward();
             if (canFollow)
             {
@@ -517,15 +517,15 @@ public class GameManager : SingletonMono<GameManager> {
     float distance;
     private void Turn()
     {
-        if(SingletonMono<GameManager>.Instance.boxHit != null)
+        if(GameManager.Instance.boxHit != null)
         {
-            if(player.transform.position.z > SingletonMono<GameManager>.Instance.boxHit.transform.position.z)
+            if(player.transform.position.z > GameManager.Instance.boxHit.transform.position.z)
             {
-                SingletonMono<GameManager>.Instance.canFollow = true;
+                GameManager.Instance.canFollow = true;
             }
         }
 
-        if (!SingletonMono<GameManager>.Instance.IsStart) return;
+        if (!GameManager.Instance.IsStart) return;
 
         if (!player) return;
 

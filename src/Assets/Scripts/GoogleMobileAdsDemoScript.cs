@@ -56,7 +56,7 @@ public class GoogleMobileAdsDemoScript : SingletonMono<GoogleMobileAdsDemoScript
     //Watched to the end: keep going after death, else the reward goes to the coins
     void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        var manager = SingletonMono<GameManager>.Instance;
+        var manager = GameManager.Instance;
         if (manager.isKeep)
         {
             manager.InitKeep();

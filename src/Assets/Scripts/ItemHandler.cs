@@ -21,9 +21,9 @@ public class ItemHandler : MonoBehaviour {
 
     void Update()
     {
-        if (SingletonMono<GameManager>.Instance.player)
+        if (GameManager.Instance.player)
         {
-            if (transform.position.z + offset < SingletonMono<GameManager>.Instance.player.transform.position.z)
+            if (transform.position.z + offset < GameManager.Instance.player.transform.position.z)
             {
                 DisablObj();
             }
@@ -32,7 +32,7 @@ public class ItemHandler : MonoBehaviour {
 
     void DisablObj()
     {
-        SingletonMono<GameManager>.Instance.queueItem.Enqueue(gameObject);
+        GameManager.Instance.queueItem.Enqueue(gameObject);
         gameObject.SetActive(false);
     }
 }

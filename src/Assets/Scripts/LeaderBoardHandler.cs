@@ -75,7 +75,7 @@ public class LeaderBoardHandler : MonoBehaviour, App42CallBack
 
     public void OnCloseClick()
     {
-        SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
+        SoundManager.Instance.PlaySound(SoundType.Click);
         start.SetActive(true);
         OnMoveToHide();
     }
@@ -217,10 +217,10 @@ public class LeaderBoardHandler : MonoBehaviour, App42CallBack
         {
             dataType = ResponseDataType.Save;
             PlayerPrefs.SetString(USERNAME, inpName.text);
-            PlayerPrefs.SetString(SCORE, SingletonMono<GameManager>.Instance.score.ToString());
+            PlayerPrefs.SetString(SCORE, GameManager.Instance.score.ToString());
             
             scoreBoardService = sp.BuildScoreBoardService();
-            scoreBoardService.SaveUserScore(cons.gameName, inpName.text, SingletonMono<GameManager>.Instance.score, this);
+            scoreBoardService.SaveUserScore(cons.gameName, inpName.text, GameManager.Instance.score, this);
         }
     }
 
@@ -231,7 +231,7 @@ public class LeaderBoardHandler : MonoBehaviour, App42CallBack
 
     public void OnSaveScoreClick()
     {
-        SaveScore(inpName.text, SingletonMono<GameManager>.Instance.score);
+        SaveScore(inpName.text, GameManager.Instance.score);
     }
 
     void EnableCanPlay()

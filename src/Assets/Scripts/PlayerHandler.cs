@@ -33,22 +33,22 @@ public class PlayerHandler : MonoBehaviour
 		}
 		if (other.gameObject.GetComponent<BoxHandler>() && other.gameObject.GetComponent<BoxHandler>().value > 0)
 		{
-			SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Hit);
+			SoundManager.Instance.PlaySound(SoundType.Hit);
 			//Hit effect
-			SingletonMono<GameManager>.Instance.boxHit = other.gameObject;
+			GameManager.Instance.boxHit = other.gameObject;
 
-			SingletonMono<GameManager>.Instance.canFollow = false;
+			GameManager.Instance.canFollow = false;
 
-			if (SingletonMono<GameManager>.Instance.countBody > 0)
+			if (GameManager.Instance.countBody > 0)
 			{
 				if (behind != null)
 				{
-					SingletonMono<GameManager>.Instance.player = behind;
-					SingletonMono<GameManager>.Instance.player.name = "Player";
-					SingletonMono<GameManager>.Instance.player.gameObject.AddComponent<PlayerHandler>();
-					SingletonMono<GameManager>.Instance.player.GetComponent<PlayerHandler>().behind = SingletonMono<GameManager>.Instance.player.GetComponent<SnackBody>().behind ;
-					SingletonMono<GameManager>.Instance.player.transform.GetChild(0).gameObject.SetActive( true);
-					SingletonMono<GameManager>.Instance.player.transform.GetChild(1).gameObject.SetActive(true);
+					GameManager.Instance.player = behind;
+					GameManager.Instance.player.name = "Player";
+					GameManager.Instance.player.gameObject.AddComponent<PlayerHandler>();
+					GameManager.Instance.player.GetComponent<PlayerHandler>().behind = GameManager.Instance.player.GetComponent<SnackBody>().behind ;
+					GameManager.Instance.player.transform.GetChild(0).gameObject.SetActive( true);
+					GameManager.Instance.player.transform.GetChild(1).gameObject.SetActive(true);
 
 					if (!behind.GetComponent<Rigidbody>())
 					{
@@ -56,28 +56,28 @@ public class PlayerHandler : MonoBehaviour
                         behind.GetComponent<Rigidbody>().freezeRotation = true;
                         behind.GetComponent<Rigidbody>().useGravity = false;
                     }
-					SingletonMono<GameManager>.Instance.player.gameObject.GetComponent<SphereCollider>().isTrigger = false;
-					Destroy(SingletonMono<GameManager>.Instance.player.GetComponent<SnackBody>());
+					GameManager.Instance.player.gameObject.GetComponent<SphereCollider>().isTrigger = false;
+					Destroy(GameManager.Instance.player.GetComponent<SnackBody>());
 				}
 				other.gameObject.GetComponent<BoxHandler> ().SubHealth ();
-				SingletonMono<GameManager>.Instance.countBody--;
+				GameManager.Instance.countBody--;
 			}
 			else
 			{
-				SingletonMono<GameManager>.Instance.IsOver = true;
+				GameManager.Instance.IsOver = true;
 			}
 
-			GameObject obj1 = Instantiate(SingletonMono<GameManager>.Instance.particle);
+			GameObject obj1 = Instantiate(GameManager.Instance.particle);
 			obj1.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
 			obj1.transform.localPosition = this.transform.position;
 
 			if (this.GetComponent<Rigidbody>().velocity.x > 0)
 			{
-				SingletonMono<GameManager>.Instance.player.transform.Translate(Vector3.right*0.3f);
+				GameManager.Instance.player.transform.Translate(Vector3.right*0.3f);
 			}
 			if (this.GetComponent<Rigidbody>().velocity.x < 0)
 			{
-				SingletonMono<GameManager>.Instance.player.transform.Translate(Vector3.left * 0.3f);
+				GameManager.Instance.player.transform.Translate(Vector3.left * 0.3f);
 			}
 
 			Destroy(this.gameObject);
@@ -85,22 +85,22 @@ public class PlayerHandler : MonoBehaviour
 		else if (other.gameObject.GetComponent<ItemHandler>())
 		{
 			//Item effect
-			GameObject obj = Instantiate(SingletonMono<GameManager>.Instance.coinEffect);
+			GameObject obj = Instantiate(GameManager.Instance.coinEffect);
 			obj.transform.localScale = Vector3.one;
 			obj.transform.localPosition = this.transform.position;
-			SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Coin);
+			SoundManager.Instance.PlaySound(SoundType.Coin);
 
-			SingletonMono<GameManager>.Instance.queueItem.Enqueue(other.gameObject);
+			GameManager.Instance.queueItem.Enqueue(other.gameObject);
 			other.gameObject.SetActive(false);
 
-			SingletonMono<GameManager>.Instance.CreateBody(other.gameObject.GetComponent<ItemHandler>().value);
-			SingletonMono<GameManager>.Instance.countBody += other.gameObject.GetComponent<ItemHandler>().value;
+			GameManager.Instance.CreateBody(other.gameObject.GetComponent<ItemHandler>().value);
+			GameManager.Instance.countBody += other.gameObject.GetComponent<ItemHandler>().value;
 
-			SingletonMono<GameManager>.Instance.score += count;
-            SingletonMono<GameManager>.Instance.coin += count;
-            SingletonMono<GameManager>.Instance.CurrentCoin += count;
+			GameManager.Instance.score += count;
+            GameManager.Instance.coin += count;
+            GameManager.Instance.CurrentCoin += count;
 
-			SingletonMono<GameManager>.Instance.AddCoin(other.gameObject.GetComponent<ItemHandler>().value);
+			GameManager.Instance.AddCoin(other.gameObject.GetComponent<ItemHandler>().value);
 
 			this.transform.GetChild(0).GetComponent<TextMesh>().text = count.ToString();
 

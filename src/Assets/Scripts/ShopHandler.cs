@@ -20,7 +20,7 @@ public class ShopHandler : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        manager = SingletonMono<GameManager>.Instance;
+        manager = GameManager.Instance;
         arrShops = Resources.LoadAll<Sprite>("Shops");
         currentIndex = manager.skin;
         character.sprite = arrShops[currentIndex];
@@ -55,14 +55,14 @@ public class ShopHandler : MonoBehaviour
     }
 	public void OnCloseClick()
 	{
-		SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
+		SoundManager.Instance.PlaySound(SoundType.Click);
 		start.SetActive(true);
 		gameObject.SetActive(false);
 	}
 
 	public void OnLeftRightClick(bool isLeft)
     {
-		SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
+		SoundManager.Instance.PlaySound(SoundType.Click);
 		if (isLeft)
         {
             if (currentIndex == 0)
@@ -104,11 +104,11 @@ public class ShopHandler : MonoBehaviour
 
     public void OnBuyCLick()
     {	
-		SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
+		SoundManager.Instance.PlaySound(SoundType.Click);
 		if (manager.coin >= cost[currentIndex])
         {
             manager.UpdatePlayerCoin(-cost[currentIndex]);
-            SingletonMono<GameManager>.Instance.ChangeSkin(currentIndex);
+            GameManager.Instance.ChangeSkin(currentIndex);
             txtPlayerCost.text = manager.coin.ToString();
             btnContinue.gameObject.SetActive(true);
 			manager.shopObj.SetActive(false);
@@ -122,22 +122,22 @@ public class ShopHandler : MonoBehaviour
 
     public void OnContinueClick()
     {
-		SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
-		SingletonMono<GameManager>.Instance.ChangeSkin(currentIndex);
-        SingletonMono<GameManager>.Instance.shopObj.SetActive(false);
+		SoundManager.Instance.PlaySound(SoundType.Click);
+		GameManager.Instance.ChangeSkin(currentIndex);
+        GameManager.Instance.shopObj.SetActive(false);
 		start.SetActive(true);
 	}
 
 	public void OnNoClick()
 	{
-		SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
+		SoundManager.Instance.PlaySound(SoundType.Click);
 		videoDlg.SetActive(false);
 	}
 
 	public void OnYesClick()
 	{
-		SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
-		SingletonMono<GoogleMobileAdsDemoScript>.Instance.ShowRewardBasedVideo();
+		SoundManager.Instance.PlaySound(SoundType.Click);
+		GoogleMobileAdsDemoScript.Instance.ShowRewardBasedVideo();
 		videoDlg.SetActive(false);
 	}
 

@@ -28,7 +28,7 @@ public class SnackBody : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (!SingletonMono<GameManager>.Instance.IsStart)
+        if (!GameManager.Instance.IsStart)
             return;
         transform.GetChild(2).Rotate(Vector3.right * Time.deltaTime * 500);
     }

@@ -15,29 +15,29 @@ public class StartHandler : MonoBehaviour
 
     public void OnLeaderBoardClick()
 	{
-		SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
+		SoundManager.Instance.PlaySound(SoundType.Click);
 		leaderBoard.GetComponent<LeaderBoardHandler>().OnMoveToShow();
 		this.gameObject.SetActive(false);
 	}
 
 	public void OnShopClick()
 	{
-		SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
+		SoundManager.Instance.PlaySound(SoundType.Click);
 		shop.SetActive(true);
 		this.gameObject.SetActive(false);
 	}
 
 	public void OnShowVideoClick()
 	{
-		SingletonMono<SoundManager>.Instance.PlaySound(SoundType.Click);
-		SingletonMono<GoogleMobileAdsDemoScript>.Instance.ShowRewardBasedVideo();
+		SoundManager.Instance.PlaySound(SoundType.Click);
+		GoogleMobileAdsDemoScript.Instance.ShowRewardBasedVideo();
 	}
 
 	void OnEnable()
     {
         index = 0;
 
-        txtCoin.text = SingletonMono<GameManager>.Instance.coin.ToString();
+        txtCoin.text = GameManager.Instance.coin.ToString();
 
         InvokeRepeating("MoveObj", 0, 0.1f);
     }

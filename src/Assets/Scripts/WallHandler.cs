@@ -13,9 +13,9 @@ public class WallHandler : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (SingletonMono<GameManager>.Instance.player)
+        if (GameManager.Instance.player)
         {
-            if (transform.position.z + offset < SingletonMono<GameManager>.Instance.player.transform.position.z)
+            if (transform.position.z + offset < GameManager.Instance.player.transform.position.z)
             {
                 DisablObj();
             }
@@ -24,7 +24,7 @@ public class WallHandler : MonoBehaviour
 
     void DisablObj()
     {
-		SingletonMono<GameManager>.Instance.queueWall.Enqueue(this.gameObject);
+		GameManager.Instance.queueWall.Enqueue(this.gameObject);
 		gameObject.SetActive(false);
 	}
 }

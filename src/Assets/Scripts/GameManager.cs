@@ -58,7 +58,7 @@ public class GameManager : SingletonMono<GameManager> {
 
     public void InitKeep()
     {
-        var go = (Instantiate(playerPref.transform, keepPos, Quaternion.identity) as Transform).gameObject; //Instantiate player
+        var go = Instantiate(playerPref.transform, keepPos, Quaternion.identity).gameObject; //Instantiate player
         go.name = "Player";
         go.transform.SetParent(bodyContain);
         GameManager.Instance.last = go;
@@ -66,7 +66,7 @@ public class GameManager : SingletonMono<GameManager> {
 
         for (int i = 0; i < 4; i++)
         {
-            newBodyPart = Instantiate(GameManager.Instance.bodyPref.transform, GameManager.Instance.last.transform.position, Quaternion.identity) as Transform;
+            newBodyPart = Instantiate(GameManager.Instance.bodyPref.transform, GameManager.Instance.last.transform.position, Quaternion.identity);
             newBodyPart.transform.SetParent(bodyContain);
             if (GameManager.Instance.last.GetComponent<PlayerHandler>() != null)
             {
@@ -183,7 +183,7 @@ public class GameManager : SingletonMono<GameManager> {
         RenderSettings.fog = true;
         for (int i = 0; i < 4; i++)
         {
-            newBodyPart = Instantiate(GameManager.Instance.bodyPref.transform, GameManager.Instance.last.transform.position, Quaternion.identity) as Transform;
+            newBodyPart = Instantiate(GameManager.Instance.bodyPref.transform, GameManager.Instance.last.transform.position, Quaternion.identity);
             newBodyPart.transform.SetParent(bodyContain);
             if (GameManager.Instance.last.GetComponent<PlayerHandler>() != null)
             {
@@ -223,7 +223,7 @@ public class GameManager : SingletonMono<GameManager> {
         }
         else
         {
-            item = Instantiate(itemPref) as GameObject;
+            item = Instantiate(itemPref);
         }
     }
 
@@ -245,7 +245,7 @@ public class GameManager : SingletonMono<GameManager> {
     {
         for (int i = 0; i < count; i++)
         {
-            newBodyPart = Instantiate(GameManager.Instance.bodyPref.transform, GameManager.Instance.last.transform.position, Quaternion.identity) as Transform;
+            newBodyPart = Instantiate(GameManager.Instance.bodyPref.transform, GameManager.Instance.last.transform.position, Quaternion.identity);
             newBodyPart.transform.SetParent(bodyContain);
             if (GameManager.Instance.last.GetComponent<PlayerHandler>() != null)
             {
@@ -592,7 +592,7 @@ public class GameManager : SingletonMono<GameManager> {
         }
         else
         {
-            go = Instantiate(wallPref) as GameObject;
+            go = Instantiate(wallPref);
         }
         go.transform.SetParent(wallContain);
         go.transform.localScale = wallScale;
@@ -610,7 +610,7 @@ public class GameManager : SingletonMono<GameManager> {
         }
         else
         {
-            go = Instantiate(boxPref) as GameObject;
+            go = Instantiate(boxPref);
         }
         go.transform.SetParent(boxContain);
         go.transform.localScale = boxScale;
@@ -628,7 +628,7 @@ public class GameManager : SingletonMono<GameManager> {
         }
         else
         {
-            go = Instantiate(itemPref) as GameObject;
+            go = Instantiate(itemPref);
         }
         go.transform.SetParent(itemContain);
         go.transform.localScale = itemScale;
@@ -647,7 +647,7 @@ public class GameManager : SingletonMono<GameManager> {
         }
         else
         {
-            go = Instantiate(UnityEngine.Random.Range(0, 2) > 0 ? bgBoxPre : bgBoxPre2) as GameObject;
+            go = Instantiate(UnityEngine.Random.Range(0, 2) > 0 ? bgBoxPre : bgBoxPre2);
         }
         go.transform.SetParent(bgBoxContain);
         go.transform.localScale = bgBoxScale;

@@ -328,19 +328,19 @@ public class GameManager : SingletonMono<GameManager> {
         zPos += offset;
     }
     
-    int u;
+    int countBoxInLine;
     private void SpawnOneBox()
     {
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < amount; i++)
         {
             if (UnityEngine.Random.Range(0, 10) > 7)
             {
                 SpawnBox(new Vector3(xPos + i*offset, 0, zPos), 0);
-                u++;
+                countBoxInLine++;
             }
             
         }
-        u = 0;
+        countBoxInLine = 0;
         xPos = xOriginal;
         zPos += offset + addZ;
     }

@@ -108,8 +108,6 @@ public class LeaderBoardHandler : MonoBehaviour, App42CallBack
                 }
 
                 scoreBoardService = sp.BuildScoreBoardService();
-                IList<string> userName = new List<string>();
-                userName.Add(PlayerPrefs.GetString(USERNAME));
                 scoreBoardService.EditScoreValueById(userID, score, this);
             }
             else if (sp != null)
@@ -163,11 +161,11 @@ public class LeaderBoardHandler : MonoBehaviour, App42CallBack
                 {
                     for (int i = 0; i < lst.Count; i++)
                     {
-                        GameObject obj1 = GameObject.Instantiate(leaderBoardPre);
-                        obj1.GetComponent<ItemRankingHandler>().Init(i + 1, lst[i].GetUserName(), (int)lst[i].GetValue());
-                        obj1.transform.SetParent(contain);
-                        obj1.transform.localScale = Vector3.one;
-                        obj1.transform.localPosition = Vector3.zero;
+                        GameObject itemRanking = GameObject.Instantiate(leaderBoardPre);
+                        itemRanking.GetComponent<ItemRankingHandler>().Init(i + 1, lst[i].GetUserName(), (int)lst[i].GetValue());
+                        itemRanking.transform.SetParent(contain);
+                        itemRanking.transform.localScale = Vector3.one;
+                        itemRanking.transform.localPosition = Vector3.zero;
                         height += 100;
                     }
 

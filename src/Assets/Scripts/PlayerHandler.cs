@@ -67,9 +67,9 @@ public class PlayerHandler : MonoBehaviour
 				GameManager.Instance.IsOver = true;
 			}
 
-			GameObject obj1 = Instantiate(GameManager.Instance.particle);
-			obj1.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
-			obj1.transform.localPosition = this.transform.position;
+			GameObject particle = Instantiate(GameManager.Instance.particle);
+			particle.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
+			particle.transform.localPosition = this.transform.position;
 
 			if (this.GetComponent<Rigidbody>().velocity.x > 0)
 			{
